@@ -1,0 +1,61 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class VictoryHandler : MonoBehaviour
+{
+	public BallMovement[] ballMoveScripts;
+
+	[HideInInspector]
+	public GameController controlScript;
+
+	public bool won;
+
+	public override void Awake()
+	{
+		controlScript = (GameController)gameObject.GetComponent(typeof(GameController));
+	}
+
+	public override void OnLevelWasLoaded()
+	{
+		GameObject[] balls = null;
+		balls = GameObject.FindGameObjectsWithTag("Ball");
+		ballMoveScripts = new BallMovement[balls.Length];
+		for (int i = 0; i < balls.Length; i = i + 1)
+		{
+			ballMoveScripts[i] = (BallMovement)balls[i].GetComponent(typeof(BallMovement));
+		}
+		won = false;
+	}
+
+	public override void Update()
+	{
+		// won stops Finish from running again on later frames; only a level load clears it.
+		if (HasWon() && !won)
+		{
+			controlScript.Finish();
+			won = true;
+		}
+	}
+
+	public override bool HasWon()
+	{
+		// With no balls found, the level never counts as won.
+		if (ballMoveScripts.Length == 0)
+		{
+			return false;
+		}
+		foreach (BallMovement ballMove in ballMoveScripts)
+		{
+			if (!ballMove.inVictory)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	public override void Main()
+	{
+	}
+}
