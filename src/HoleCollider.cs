@@ -10,19 +10,19 @@ public class HoleCollider : MonoBehaviour
 	[HideInInspector]
 	public BallMovement ballObjectMove;
 
-	public override void Start()
+	public virtual void Start()
 	{
 		controlScript = (GameController)GameObject.FindWithTag("GameController").GetComponent(typeof(GameController));
 		ballObjectMove = (BallMovement)transform.parent.gameObject.GetComponent(typeof(BallMovement));
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		// Reset each frame so the rolling parent ball doesn't turn this collider.
 		transform.rotation = Quaternion.Euler(Vector3.up);
 	}
 
-	public override void OnTriggerEnter(Collider col)
+	public virtual void OnTriggerEnter(Collider col)
 	{
 		if (!controlScript.paused)
 		{
@@ -45,7 +45,7 @@ public class HoleCollider : MonoBehaviour
 		}
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

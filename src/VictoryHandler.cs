@@ -11,12 +11,12 @@ public class VictoryHandler : MonoBehaviour
 
 	public bool won;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		controlScript = (GameController)gameObject.GetComponent(typeof(GameController));
 	}
 
-	public override void OnLevelWasLoaded()
+	public virtual void OnLevelWasLoaded()
 	{
 		GameObject[] balls = null;
 		balls = GameObject.FindGameObjectsWithTag("Ball");
@@ -28,7 +28,7 @@ public class VictoryHandler : MonoBehaviour
 		won = false;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		// won stops Finish from running again on later frames; only a level load clears it.
 		if (HasWon() && !won)
@@ -38,7 +38,7 @@ public class VictoryHandler : MonoBehaviour
 		}
 	}
 
-	public override bool HasWon()
+	public virtual bool HasWon()
 	{
 		// With no balls found, the level never counts as won.
 		if (ballMoveScripts.Length == 0)
@@ -55,7 +55,7 @@ public class VictoryHandler : MonoBehaviour
 		return true;
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }
