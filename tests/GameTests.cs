@@ -48,7 +48,7 @@ public class GameTests : IDisposable
 	{
 		Start();
 		Assert.Equal("Menu", Scene);
-		Assert.Null(Find("GameController").guiTexture.enabled ? "fading" : null);
+		Assert.False(Find("GameController").guiTexture.enabled);
 		Assert.True(File.Exists(Path.Combine(data, "GameData.xml")));
 		Assert.True(Controller.isFirstTimePlaying);
 		GameController first = Controller;
