@@ -192,10 +192,12 @@ public class GameTests : IDisposable
 		Start();
 		Do("tap Level Select", "wait 114");
 		Assert.Equal("ChapterSelect", Scene);
+		Assert.Empty(Find("MainCamera").GetComponent<ChapterSelectScript>().chptButtons);
 		Find("MainCamera").GetComponent<ChapterSelectScript>().interstitialChance = 0;
 		Do("wait 1");
 		Assert.DoesNotContain("Interstitial ad shown", output.ToString());
 		Do("wait 200", "tap Chapter 1", "wait 114");
+		Assert.Empty(Find("MainCamera").GetComponent<LevelSelectBehaviour>().lvlButtons);
 		Find("MainCamera").GetComponent<LevelSelectBehaviour>().interstitialChance = 1;
 		Do("wait 1");
 		Assert.Contains("Interstitial ad shown", output.ToString());
