@@ -244,12 +244,12 @@ public class GameTests : IDisposable
 	[Fact]
 	public void TiltRollsBallThroughSettings()
 	{
-		Controller_Settings(false, false, false, new Vector3(0.5f, 0, -0.8f), new Vector3(1, 0, 0));
-		Controller_Settings(true, false, false, new Vector3(0.5f, 0, -0.8f), new Vector3(0, 0, -1));
-		Controller_Settings(false, true, true, new Vector3(0, 0.5f, -0.8f), new Vector3(0, 0, -1));
+		RollWith(false, false, false, new Vector3(0.5f, 0, -0.8f), new Vector3(1, 0, 0));
+		RollWith(true, false, false, new Vector3(0.5f, 0, -0.8f), new Vector3(0, 0, -1));
+		RollWith(false, true, true, new Vector3(0, 0.5f, -0.8f), new Vector3(0, 0, -1));
 	}
 
-	void Controller_Settings(bool flip, bool invertX, bool invertY, Vector3 tilt, Vector3 direction)
+	void RollWith(bool flip, bool invertX, bool invertY, Vector3 tilt, Vector3 direction)
 	{
 		Start();
 		Controller.flipAxis = flip;
