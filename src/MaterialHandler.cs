@@ -38,7 +38,8 @@ public class MaterialHandler : MonoBehaviour
 	
 	public void SetColours()
 	{
-		Vector4 darkenVector4 = new Vector4();
+		// The darkening also serves the background, so it is set even when no wall material is assigned.
+		Vector4 darkenVector4 = new Vector4(darkenFactor,darkenFactor,darkenFactor,1);
 		
 		// Skips recolouring while the controller is being torn down.
 		if(!((GameController)GetComponent(typeof(GameController))).beingDestroyed)
@@ -53,7 +54,6 @@ public class MaterialHandler : MonoBehaviour
 			
 			if(wallMaterial) {
 				// set darkend wall colour
-				darkenVector4 = new Vector4(darkenFactor,darkenFactor,darkenFactor,1);
 				// Multiplying by (f, f, f, 1) scales RGB and keeps alpha, e.g. factor 0.5 turns
 				// (1, 0.8, 0.4) into (0.5, 0.4, 0.2).
 				wallMaterial.color = gameControllerScript.chapters[gameControllerScript.currentChapter].colour * darkenVector4;
