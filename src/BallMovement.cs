@@ -53,9 +53,9 @@ public partial class BallMovement : MonoBehaviour
     public virtual void Start()
     {
         gameController = GameObject.FindWithTag("GameController");
-        controlScript = ((GameController)(gameController.GetComponent(typeof(GameController))));
-        moveToPosScript = ((MoveToTargetPosition)(GetComponent(typeof(MoveToTargetPosition))));
-        faderScript = ((ScreenFader)(controlScript.GetComponent(typeof(ScreenFader))));
+        controlScript = (GameController)gameController.GetComponent(typeof(GameController));
+        moveToPosScript = (MoveToTargetPosition)GetComponent(typeof(MoveToTargetPosition));
+        faderScript = (ScreenFader)controlScript.GetComponent(typeof(ScreenFader));
 
         flipAxis = controlScript.flipAxis;
         invertX = controlScript.xInversion;
@@ -67,8 +67,7 @@ public partial class BallMovement : MonoBehaviour
 
     public virtual void Update()
     {
-        MoveState _switch1 = (moveState);
-        if (_switch1 == MoveState.Free)
+        if (moveState == MoveState.Free)
         {
             // Input is blocked while the screen fader is fading in or out.
             if (faderScript.sceneStarting || faderScript.sceneEnding)
@@ -79,7 +78,7 @@ public partial class BallMovement : MonoBehaviour
             moveToPosScript.enabled = false;
         }
 
-        else if (_switch1 == MoveState.Finish)
+        else if (moveState == MoveState.Finish)
         {
             control = false;
             moveToPosScript.enabled = true;
@@ -100,14 +99,14 @@ public partial class BallMovement : MonoBehaviour
                 float distance = Vector3.Distance(transform.position, targetHole.position);
                 // Victory is flagged once within 0.6 units of the target; the check waits while
                 // paused.
-                if (!(distance >= 0.6f))
+                if (distance < 0.6f)
                 {
                     inVictory = true;
                 }
             }
         }
 
-        else if (_switch1 == MoveState.Hole)
+        else if (moveState == MoveState.Hole)
         {
             control = false;
             moveToPosScript.enabled = true;
@@ -129,7 +128,7 @@ public partial class BallMovement : MonoBehaviour
                 transform.localScale *= scaleDownProportion;
 
                 // Below magnitude 1 the ball is hidden by zero scale and the level is failed.
-                if (!(transform.localScale.magnitude >= 1))
+                if (transform.localScale.magnitude < 1)
                 {
                     transform.localScale = Vector3.zero;
                     controlScript.Fail();

@@ -89,10 +89,10 @@ public partial class ExternalGameData : MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
-        gameControllerScript = ((GameController)(GetComponent(typeof(GameController))));
+        gameControllerScript = (GameController)GetComponent(typeof(GameController));
         if (gameControllerScript.beingDestroyed == false)
         {
-            lvlCount = (Application.levelCount - gameControllerScript.nonLevelScenes.Length);
+            lvlCount = Application.levelCount - gameControllerScript.nonLevelScenes.Length;
             _FileLocation = Application.persistentDataPath;
 
             myData = new GameData(lvlCount);
@@ -186,11 +186,11 @@ public partial class ExternalGameData : MonoBehaviour
 
     public virtual void UpdateBestTime(int index, float time)
     {
-        Debug.Log(("External data handler recieved finish time of " + time.ToString("F1") + " for level with index " + index));
+        Debug.Log("External data handler recieved finish time of " + time.ToString("F1") + " for level with index " + index);
 
         float currentBestTime = myData._levelObjects[index].bestTime;
         // Lower time wins; a stored -1 is always replaced.
-        if ((currentBestTime == -1) || !(time >= currentBestTime))
+        if (currentBestTime == -1 || time < currentBestTime)
             myData._levelObjects[index].bestTime = time;
     }
 
@@ -279,7 +279,7 @@ public partial class ExternalGameData : MonoBehaviour
         // If the file was missing, LoadXML has just saved the current data, so _data holds that.
         if (_data.ToString() != string.Empty)
         {
-            myData = ((GameData)DeserializeObject(_data));
+            myData = (GameData)DeserializeObject(_data);
         }
     }
 
@@ -291,7 +291,7 @@ public partial class ExternalGameData : MonoBehaviour
 
             if (_data.ToString() != string.Empty)
             {
-                FillDataGaps(((GameData)DeserializeObject(_data)));
+                FillDataGaps((GameData)DeserializeObject(_data));
             }
         }
     }
@@ -369,7 +369,6 @@ public partial class ExternalGameData : MonoBehaviour
     {
         XmlSerializer xs = new XmlSerializer(typeof(GameData));
         MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
-        XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
         XmlTextReader xmlTextReader = new XmlTextReader(memoryStream);
         // No external DTDs or entities are resolved while reading.
         xmlTextReader.XmlResolver = null;

@@ -59,7 +59,7 @@ public class LevelSelectBehaviour : MonoBehaviour {
 			lvlButtonObj.GetComponent<TextMesh>().text = "" + (i+1+page*(hNum*vNum));
 			buttonController tempButtonScript = (buttonController) lvlButtonObj.GetComponent(typeof(buttonController));
 			// Global level index is the chapter start plus the position across pages.
-			LevelData tempLvl = externalDataHandler.GetLvlData((int)(startIndex+i+page*(hNum*vNum)));
+			LevelData tempLvl = externalDataHandler.GetLvlData(startIndex+i+page*(hNum*vNum));
 			if(tempLvl.isLocked) { 
 				tempButtonScript.ButtonAlpha(0.3f);
 				tempButtonScript.LockAlpha(1f);

@@ -18,10 +18,9 @@ public class VictoryHandler : MonoBehaviour
 
 	public virtual void OnLevelWasLoaded()
 	{
-		GameObject[] balls = null;
-		balls = GameObject.FindGameObjectsWithTag("Ball");
+		GameObject[] balls = GameObject.FindGameObjectsWithTag("Ball");
 		ballMoveScripts = new BallMovement[balls.Length];
-		for (int i = 0; i < balls.Length; i = i + 1)
+		for (int i = 0; i < balls.Length; i++)
 		{
 			ballMoveScripts[i] = (BallMovement)balls[i].GetComponent(typeof(BallMovement));
 		}
