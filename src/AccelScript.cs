@@ -3,8 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public partial class AccelScript : MonoBehaviour
 {
-    public AccelScript() {
-    }
     public virtual void Start()
     {
     }

@@ -44,8 +44,4 @@ public class HoleCollider : MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -53,8 +53,4 @@ public class VictoryHandler : MonoBehaviour
 		}
 		return true;
 	}
-
-	public virtual void Main()
-	{
-	}
 }
