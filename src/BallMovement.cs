@@ -140,9 +140,9 @@ public partial class BallMovement : MonoBehaviour
     /// <summary>
     /// Turns an invert flag into a sign: true gives -1, false gives 1.
     /// </summary>
-    public static int BoolToInversion(bool _bool) {
+    public static int BoolToInversion(bool invert) {
         int a = 1;
-        if(_bool == true) {
+        if(invert == true) {
             a = -1;
         }
         else {
@@ -151,10 +151,10 @@ public partial class BallMovement : MonoBehaviour
         return a;
     }
 
-    public virtual Vector3 AdjustCalibration(Vector3 accelerator)
+    public virtual Vector3 AdjustCalibration(Vector3 acceleration)
     {
         // With identity calibration the input passes through unchanged.
-        return calibrationRotation * accelerator;
+        return calibrationRotation * acceleration;
 
     }
 
